@@ -17,7 +17,7 @@ namespace ObjectApp {
 		/// </summary>
 		protected object BusinessObjectFromID(string BOClassID, string ObjectID) {
 			object M_Result = null;
-			if (Borland.Delphi.System.Unit.y(BOClassID, "{887CD910-CAA4-41CB-A5EA-8094B6F6AED5}") == 0) {
+			if (Borland.Delphi.System.Unit.CompareStr(BOClassID, "{887CD910-CAA4-41CB-A5EA-8094B6F6AED5}") == 0) {
 				// Search object
 				for (int index = 0; index <= FPeoples.Count - 1; index++) {
 					if ((FPeoples[index] as FernandoVM.XPrevail.IObjectID).ObjectID().Equals(ObjectID)) {

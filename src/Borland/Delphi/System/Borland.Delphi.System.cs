@@ -9,7 +9,7 @@ namespace Borland.Delphi.System
 {
 	public interface IProxySystemSupport
 	{
-		bool GetMethodAddress([TAliasType(typeof(TClass))] TClass AClass, [In] string AName, out MemberInfo ACode);
+		bool GetMethodAddress([TAliasType(typeof(TClass))] a AClass, [In] string AName, out MemberInfo ACode);
 	}
 
 	public delegate void TVCLFreeNotify(object AInstance);
@@ -54,18 +54,19 @@ namespace Borland.Delphi.System
 				MetaTypeMap = new Hashtable();
 		}
 
-		public static TClass TypeToMeta(RuntimeTypeHandle ATypeHandle)
+		[return: TAliasType(typeof(TClass))]
+		public static a TypeToMeta(RuntimeTypeHandle ATypeHandle)
         {
 			InitMetaTypeMap();
-			TClass tClass = MetaTypeMap[ATypeHandle] as TClass;
+			a tClass = MetaTypeMap[ATypeHandle] as a;
             if (tClass == null)
             {
                 Type type1 = Type.GetTypeFromHandle(ATypeHandle);
                 Type type = type1;
-                if (!type.IsSubclassOf(typeof(TClass)))
-                    type = type.GetNestedType("@Meta" + type.Name, BindingFlags.Public | BindingFlags.NonPublic);
+                if (!type.IsSubclassOf(typeof(a)))
+                    type = type.GetNestedType("Meta" + type.Name, BindingFlags.Public | BindingFlags.NonPublic);
                 if (type != null)
-					tClass = type.GetField("@Instance").GetValue(null) as TClass;
+					tClass = type.GetField("Instance").GetValue(null) as a;
                 else
                 {
                     type = type1.BaseType;
@@ -73,14 +74,14 @@ namespace Borland.Delphi.System
                     {
 						// This recurses up the base types, and each level is cached on the way, so
 						// later lookups of any ancestor reuse the same instance.
-						TClass t = TypeToMeta(type.TypeHandle);
+						a t = TypeToMeta(type.TypeHandle);
 						type = t.GetType();
-						if (type.IsSubclassOf(typeof(TClass)))
+						if (type.IsSubclassOf(typeof(a)))
 						{
 							ConstructorInfo constructorInfo = type.GetConstructor(Type.EmptyTypes);
 							if (constructorInfo != null)
 							{
-								tClass = constructorInfo.Invoke(null) as TClass;
+								tClass = constructorInfo.Invoke(null) as a;
 								tClass.SetInstanceType(ATypeHandle);
 							}
 						}
@@ -88,19 +89,20 @@ namespace Borland.Delphi.System
 					// Falls back to a plain TClass when no base type or parameterless metaclass
 					// constructor gave one.
 					if (tClass == null)
-						tClass = new TClass(ATypeHandle);
+						tClass = new a(ATypeHandle);
 				}
 				MetaTypeMap.Add(ATypeHandle, tClass);
 			}
 			return tClass;
 		}
 
-		public static TClass ObjectToMeta(object Obj)
+		[return: TAliasType(typeof(TClass))]
+		public static a ObjectToMeta(object Obj)
         {
             if (Obj == null)
                 return null;
-            else if (Obj is TClass)
-                return Obj as TClass;
+            else if (Obj is a)
+                return Obj as a;
             else
 				return TypeToMeta(Type.GetTypeHandle(Obj));
 		}

@@ -47,6 +47,33 @@ namespace Borland.Delphi.System {
 			return typeof(a);
 		}
 	}
+	/// <summary>
+	/// The metaclass: one instance stands for one class, and each nested Meta class derives from it.
+	/// </summary>
+	[CLSCompliant(false), ComVisible(false)]
+	public class a {
+		protected RuntimeTypeHandle FInstanceTypeHandle;
+		public a() {
+		}
+		public a(RuntimeTypeHandle ATypeHandle) {
+			FInstanceTypeHandle = ATypeHandle;
+		}
+		public void SetInstanceType(RuntimeTypeHandle ATypeHandle) {
+			FInstanceTypeHandle = ATypeHandle;
+		}
+		public Type InstanceType() {
+			return Type.GetTypeFromHandle(FInstanceTypeHandle);
+		}
+		/// <summary>
+		/// The metaclass of the instance type's base type, or null for object.
+		/// </summary>
+		public a ClassParent() {
+			Type M_Parent = InstanceType().BaseType;
+			if (M_Parent == null)
+				return null;
+			return Unit.TypeToMeta(M_Parent.TypeHandle);
+		}
+	}
 	public class TAliasTypeBase {
 		static TAliasTypeBase() {
 			global::System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Unit).TypeHandle);
@@ -114,7 +141,7 @@ namespace Borland.Delphi.System {
 			}
 		}
 		public static a ClassType(object Self) {
-			return Unit.v(ClassInfo(Unit.w(Self)).TypeHandle);
+			return Unit.TypeToMeta(ClassInfo(Unit.ObjectToMeta(Self)).TypeHandle);
 		}
 		/// <summary>
 		/// Normally this is the plain .NET type name. When TraditionalClassNames is set, object is
@@ -180,7 +207,7 @@ namespace Borland.Delphi.System {
 			string M_Result = default;
 			// Returns "" unless the member is declared on exactly this class. A method inherited
 			// from a base class gives "".
-			if ((ACode == null) || (Unit.y(ACode.Name, "") == 0) || (ACode.DeclaringType == null) || (!ACode.DeclaringType.Equals(ClassInfo(Self))))
+			if ((ACode == null) || (Unit.CompareStr(ACode.Name, "") == 0) || (ACode.DeclaringType == null) || (!ACode.DeclaringType.Equals(ClassInfo(Self))))
 				M_Result = "";
 			else
 				M_Result = ACode.Name;

@@ -112,6 +112,11 @@ namespace ObjectApp
             System.Console.WriteLine("");
         }
 
+        public static void Main()
+        {
+            ObjectApp();
+        }
+
         public static void ObjectApp()
         {
             Borland.Delphi.System.Unit.IsConsole = true;

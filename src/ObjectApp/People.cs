@@ -46,9 +46,9 @@ namespace ObjectApp {
 			}
 		}
 		/// <summary>
-		/// Elapsed days divided by 365, then rounded to the nearest whole number (ties go to even)
-		/// rather than truncated. Leap days are ignored. For example, 11150 days gives 30.55, which
-		/// is reported as 31. A birth date in the future gives a negative age.
+		/// Elapsed days divided by 365, truncated to the completed years. Leap days are ignored. For
+		/// example, 11150 days gives 30.55, which is reported as 30. A birth date in the future gives
+		/// a negative age.
 		/// </summary>
 		public int Age {
 			get {
@@ -58,7 +58,7 @@ namespace ObjectApp {
 				// The result depends on the local clock at the moment of reading.
 				M_Now = DateTime.Now;
 				M_TS = M_Now.Subtract(FBirthDate);
-				M_Result = Convert.ToInt32(M_TS.TotalDays / 365);
+				M_Result = (int)(M_TS.TotalDays / 365);
 				return M_Result;
 			}
 		}

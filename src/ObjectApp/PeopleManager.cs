@@ -85,7 +85,8 @@ namespace ObjectApp {
 		[BusinessObjectExport]
 		public IPeople getIPeople(int Index) {
 			IPeople M_Result = null;
-			M_Result = ((People)FPeoples[Index]) as IPeople;
+			// Through the Peoples indexer, so an index out of range gives null.
+			M_Result = this[Index] as IPeople;
 			return M_Result;
 		}
 		static PeopleManager() {

@@ -148,7 +148,7 @@ namespace FernandoVM.XPrevail.Engines {
 			bool M_Journal = Attribute.IsDefined(M_Method, typeof(OperationAttribute)) || (!FReference.IsSystem && M_Method.Name.StartsWith("set_"));
 			if (M_Recover)
 				for (int M_I = 0; M_I < M_Args.Length; M_I++)
-					if (RemotingServices.GetRealProxy(M_Args[M_I]) is PrevalenceProxy)
+					if (RemotingServices.IsTransparentProxy(M_Args[M_I]) && RemotingServices.GetRealProxy(M_Args[M_I]) is PrevalenceProxy)
 						M_Args[M_I] = ((PrevalenceProxy)RemotingServices.GetRealProxy(M_Args[M_I])).FReference;
 			JournalEntry M_Entry = new JournalEntry(FSystemID, FReference, M_Method, M_Args);
 			IMessage M_Return;

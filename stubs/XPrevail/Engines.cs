@@ -158,8 +158,8 @@ namespace FernandoVM.XPrevail.Engines {
 				if (M_Journal)
 					FEngine.Append(M_Entry);
 				object M_Result = M_Journal || M_Recover ? M_Entry.Run(FEngine) : M_Method.Invoke(FTarget, M_Args);
-				string M_ClassID = M_Result == null ? null : ClassIDAttribute.Of(M_Result.GetType(), typeof(BusinessObjectClassIDAttribute));
-				if (Attribute.IsDefined(M_Method, typeof(BusinessObjectExportAttribute)) && M_Result is IObjectID && M_ClassID != null)
+				string M_ClassID = M_Result is IObjectID && Attribute.IsDefined(M_Method, typeof(BusinessObjectExportAttribute)) ? ClassIDAttribute.Of(M_Result.GetType(), typeof(BusinessObjectClassIDAttribute)) : null;
+				if (M_ClassID != null)
 					M_Result = new PrevalenceProxy(FEngine, FSystemID, M_Result, new BusinessObjectReference(M_ClassID, ((IObjectID)M_Result).ObjectID())).GetTransparentProxy();
 				M_Return = new ReturnMessage(M_Result, null, 0, M_Call.LogicalCallContext, M_Call);
 			}

@@ -1,5 +1,7 @@
 using System;
 using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
 using ObjectApp;
 using Xunit;
 
@@ -61,6 +63,19 @@ namespace Borland.Delphi.System.Tests {
 			a M_Student = Unit.ObjectToMeta(new Student());
 			Assert.IsType<People.MetaPeople>(M_Student);
 			Assert.Equal(typeof(Student), M_Student.InstanceType());
+		}
+
+		[Fact]
+		public void TwoThreadsLookingUpANewTypeGetOneMetaclass() {
+			Type[] M_Types = { typeof(int), typeof(long), typeof(char), typeof(byte), typeof(bool), typeof(string) };
+			foreach (Type M_Key in M_Types)
+				foreach (Type M_Value in M_Types) {
+					RuntimeTypeHandle M_Handle = typeof(global::System.Collections.Generic.Dictionary<,>).MakeGenericType(M_Key, M_Value).TypeHandle;
+					Barrier M_Barrier = new Barrier(2);
+					Task<a> M_Other = Task.Run(() => { M_Barrier.SignalAndWait(); return Unit.TypeToMeta(M_Handle); });
+					M_Barrier.SignalAndWait();
+					Assert.Same(Unit.TypeToMeta(M_Handle), M_Other.Result);
+				}
 		}
 
 		[Fact]

@@ -51,7 +51,7 @@ namespace Borland.Delphi.System
 		internal static void InitMetaTypeMap()
         {
 			if (MetaTypeMap == null)
-				MetaTypeMap = new Hashtable();
+				Interlocked.CompareExchange(ref MetaTypeMap, new Hashtable(), null);
 		}
 
 		[return: TAliasType(typeof(TClass))]
@@ -91,7 +91,14 @@ namespace Borland.Delphi.System
 					if (tClass == null)
 						tClass = new a(ATypeHandle);
 				}
-				MetaTypeMap.Add(ATypeHandle, tClass);
+				// Another thread may have stored this type since the lookup above: keep its instance.
+				lock (MetaTypeMap)
+				{
+					if (MetaTypeMap.ContainsKey(ATypeHandle))
+						tClass = MetaTypeMap[ATypeHandle] as a;
+					else
+						MetaTypeMap.Add(ATypeHandle, tClass);
+				}
 			}
 			return tClass;
 		}

@@ -247,11 +247,12 @@ namespace Borland.Delphi.System {
 				// Method maps are built lazily, once per type, and cached by type handle for all
 				// later dispatches.
 				if (Unit.MethodMaps == null)
-					Unit.MethodMaps = new global::System.Collections.Hashtable();
+					global::System.Threading.Interlocked.CompareExchange(ref Unit.MethodMaps, new global::System.Collections.Hashtable(), null);
 				M_Map = (TMethodMap)Unit.MethodMaps[M_CT.TypeHandle];
 				if (M_Map == null) {
 					M_Map = new TMethodMap(M_CT);
-					Unit.MethodMaps[M_CT.TypeHandle] = M_Map;
+					lock (Unit.MethodMaps)
+						Unit.MethodMaps[M_CT.TypeHandle] = M_Map;
 				}
 				M_MI = M_Map[M_Id];
 				if (M_MI != null) {

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading.Tasks;
 using Xunit;
 
 // The program's tests redirect Console and change the current directory.
@@ -21,15 +22,21 @@ namespace ObjectApp.Tests {
 		/// Answers the program's prompts with the lines given, then (9) Exit; gives what it printed.
 		/// </summary>
 		private string Run(params string[] ALines) {
+			return RunInput(string.Join("\n", ALines) + "\n9\n");
+		}
+		/// <summary>
+		/// Runs the program on the input given, and fails when it has not ended within a minute.
+		/// </summary>
+		private string RunInput(string AInput) {
 			TextReader M_In = Console.In;
 			TextWriter M_Out = Console.Out;
 			string M_Folder = Environment.CurrentDirectory;
 			StringWriter M_Writer = new StringWriter();
 			try {
 				Environment.CurrentDirectory = FFolder;
-				Console.SetIn(new StringReader(string.Join("\n", ALines) + "\n9\n"));
+				Console.SetIn(new StringReader(AInput));
 				Console.SetOut(M_Writer);
-				Unit.ObjectApp();
+				Assert.True(Task.Run(() => Unit.ObjectApp()).Wait(60000), "The program did not end.");
 			}
 			finally {
 				Console.SetIn(M_In);
@@ -55,7 +62,9 @@ namespace ObjectApp.Tests {
 
 		[Fact]
 		public void AddGivesEachPersonTheNextKey() {
-			string M_Output = Run(Add("Ann", "1990-01-01"), Add("Bob", "1985-06-15"), "6");
+			string M_Output = Run(Add("Zed", "not a date"), Add("Ann", "1990-01-01"), Add("Bob", "1985-06-15"), "6");
+			// A birth date that doesn't parse leaves the add before a key is drawn.
+			Assert.Contains("Invalid value, exiting.", M_Output);
 			Assert.Contains("[0] ID:1, Name:Ann,", M_Output);
 			Assert.Contains("[1] ID:2, Name:Bob,", M_Output);
 		}
@@ -121,6 +130,8 @@ namespace ObjectApp.Tests {
 			string M_Output = Run("1", "3", "7", "10", "abc");
 			Assert.Equal(5, Count(M_Output, "Invalid option..."));
 			Assert.Equal(6, Count(M_Output, " (9) Exit"));
+			// The end of input exits as (9) does.
+			Assert.Equal(2, Count(RunInput("abc\n"), " (9) Exit"));
 		}
 	}
 }

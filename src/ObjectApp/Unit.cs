@@ -148,8 +148,8 @@ namespace ObjectApp
                     try
                     {
                         // Non-numeric input is caught below and turned into 0, which the filter
-                        // then reports as invalid.
-                        Options = System.Convert.ToInt32(System.Console.ReadLine());
+                        // then reports as invalid. The end of input exits as (9) does.
+                        Options = System.Convert.ToInt32(System.Console.ReadLine() ?? "9");
                     }
                     catch (System.Exception E_)
                     {
@@ -172,26 +172,36 @@ namespace ObjectApp
                             continue;
                         }
                     }
-                    switch (Options)
+                    try
                     {
-                        // Exiting returns at once; no snapshot is taken on the way out.
-                        case 9:
-                            return;
-                        case 2:
-                            XAddPeople();
-                            break;
-                        case 4:
-                            XRemovePeople();
-                            break;
-                        case 5:
-                            XEditPeople();
-                            break;
-                        case 6:
-                            ShowPeoples();
-                            break;
-                        case 8:
-                            ((FernandoVM.XPrevail.Engines.MultiSystemsPrevalenceEngine)(Engine)).TakeSnapshot();
-                            break;
+                        switch (Options)
+                        {
+                            // Exiting returns at once; no snapshot is taken on the way out.
+                            case 9:
+                                return;
+                            case 2:
+                                XAddPeople();
+                                break;
+                            case 4:
+                                XRemovePeople();
+                                break;
+                            case 5:
+                                XEditPeople();
+                                break;
+                            case 6:
+                                ShowPeoples();
+                                break;
+                            case 8:
+                                ((FernandoVM.XPrevail.Engines.MultiSystemsPrevalenceEngine)(Engine)).TakeSnapshot();
+                                break;
+                        }
+                    }
+                    catch (System.FormatException)
+                    {
+                        // Text that a prompt can't parse throws before anything is changed, so the
+                        // operation is left and the menu shown again.
+                        System.Console.WriteLine("Invalid value, exiting.");
+                        System.Console.WriteLine("");
                     }
                 } while (Options != 9);
             }

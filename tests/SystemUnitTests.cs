@@ -35,7 +35,7 @@ namespace Borland.Delphi.System.Tests {
 
 	public class SystemUnitTests {
 		private class TProxySupport : IProxySystemSupport {
-			public bool GetMethodAddress(a AClass, string AName, out MemberInfo ACode) {
+			public bool GetMethodAddress(_TClass AClass, string AName, out MemberInfo ACode) {
 				ACode = typeof(object).GetMethod("ToString");
 				return AName == "Proxied";
 			}
@@ -54,13 +54,13 @@ namespace Borland.Delphi.System.Tests {
 
 		[Fact]
 		public void MetaclassesAreFoundAndCreateTheirObjects() {
-			a M_Meta = Unit.TypeToMeta(typeof(People).TypeHandle);
+			_TClass M_Meta = Unit.TypeToMeta(typeof(People).TypeHandle);
 			Assert.Same(People.MetaPeople.Instance, M_Meta);
 			People M_People = (People)((People.MetaPeople)M_Meta).Create("1", "Ann", "ann@mail", new DateTime(1990, 1, 1));
 			Assert.Equal("Ann", M_People.Name);
 			Assert.Same(M_Meta, Unit.ObjectToMeta(M_People));
 			// A subclass without a metaclass of its own gets one of its parent's kind, for itself.
-			a M_Student = Unit.ObjectToMeta(new Student());
+			_TClass M_Student = Unit.ObjectToMeta(new Student());
 			Assert.IsType<People.MetaPeople>(M_Student);
 			Assert.Equal(typeof(Student), M_Student.InstanceType());
 		}
@@ -72,7 +72,7 @@ namespace Borland.Delphi.System.Tests {
 				foreach (Type M_Value in M_Types) {
 					RuntimeTypeHandle M_Handle = typeof(global::System.Collections.Generic.Dictionary<,>).MakeGenericType(M_Key, M_Value).TypeHandle;
 					Barrier M_Barrier = new Barrier(2);
-					Task<a> M_Other = Task.Run(() => { M_Barrier.SignalAndWait(); return Unit.TypeToMeta(M_Handle); });
+					Task<_TClass> M_Other = Task.Run(() => { M_Barrier.SignalAndWait(); return Unit.TypeToMeta(M_Handle); });
 					M_Barrier.SignalAndWait();
 					Assert.Same(Unit.TypeToMeta(M_Handle), M_Other.Result);
 				}
@@ -80,8 +80,8 @@ namespace Borland.Delphi.System.Tests {
 
 		[Fact]
 		public void ClassInformationFollowsTheClassChainAndTheNamingHooks() {
-			a M_People = Unit.TypeToMeta(typeof(People).TypeHandle);
-			a M_Object = Unit.TypeToMeta(typeof(object).TypeHandle);
+			_TClass M_People = Unit.TypeToMeta(typeof(People).TypeHandle);
+			_TClass M_Object = Unit.TypeToMeta(typeof(object).TypeHandle);
 			Assert.Equal("People", TObjectHelper.ClassName(M_People));
 			Assert.True(TObjectHelper.ClassNameIs(M_People, "people"));
 			Assert.Equal(typeof(People), TObjectHelper.ClassInfo(M_People));
@@ -104,7 +104,7 @@ namespace Borland.Delphi.System.Tests {
 
 		[Fact]
 		public void MethodLookupAsksTheProxyHookFirstAndFieldLookupGivesPublicFields() {
-			a M_People = Unit.TypeToMeta(typeof(People).TypeHandle);
+			_TClass M_People = Unit.TypeToMeta(typeof(People).TypeHandle);
 			MemberInfo M_Method = TObjectHelper.MethodAddress(M_People, "ObjectID");
 			Assert.Equal("ObjectID", TObjectHelper.MethodName(M_People, M_Method));
 			Assert.Equal("", TObjectHelper.MethodName(M_People, typeof(object).GetMethod("GetType")));

@@ -77,7 +77,7 @@ namespace ObjectApp {
 		}
 
 		[CLSCompliant(false), ComVisible(false)]
-		public class MetaPeople : Borland.Delphi.System.a {
+		public class MetaPeople : Borland.Delphi.System._TClass {
 			public static People.MetaPeople Instance;
 			public MetaPeople() {
 				FInstanceTypeHandle = typeof(People).TypeHandle;

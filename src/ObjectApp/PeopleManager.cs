@@ -94,7 +94,7 @@ namespace ObjectApp {
 		}
 
 		[CLSCompliant(false), ComVisible(false)]
-		public class MetaPeopleManager : Borland.Delphi.System.a {
+		public class MetaPeopleManager : Borland.Delphi.System._TClass {
 			public static PeopleManager.MetaPeopleManager Instance;
 			public MetaPeopleManager() {
 				FInstanceTypeHandle = typeof(PeopleManager).TypeHandle;

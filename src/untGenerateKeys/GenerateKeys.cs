@@ -49,7 +49,7 @@ namespace untGenerateKeys {
 		}
 
 		[CLSCompliant(false), ComVisible(false)]
-		public class MetaGenerateKeys : Borland.Delphi.System.a {
+		public class MetaGenerateKeys : Borland.Delphi.System._TClass {
 			public static GenerateKeys.MetaGenerateKeys Instance;
 			public MetaGenerateKeys() {
 				FInstanceTypeHandle = typeof(GenerateKeys).TypeHandle;

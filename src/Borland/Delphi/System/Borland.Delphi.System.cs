@@ -9,7 +9,7 @@ namespace Borland.Delphi.System
 {
 	public interface IProxySystemSupport
 	{
-		bool GetMethodAddress([TAliasType(typeof(TClass))] a AClass, [In] string AName, out MemberInfo ACode);
+		bool GetMethodAddress([TAliasType(typeof(TClass))] _TClass AClass, [In] string AName, out MemberInfo ACode);
 	}
 
 	public delegate void TVCLFreeNotify(object AInstance);
@@ -55,18 +55,18 @@ namespace Borland.Delphi.System
 		}
 
 		[return: TAliasType(typeof(TClass))]
-		public static a TypeToMeta(RuntimeTypeHandle ATypeHandle)
+		public static _TClass TypeToMeta(RuntimeTypeHandle ATypeHandle)
         {
 			InitMetaTypeMap();
-			a tClass = MetaTypeMap[ATypeHandle] as a;
+			_TClass tClass = MetaTypeMap[ATypeHandle] as _TClass;
             if (tClass == null)
             {
                 Type type1 = Type.GetTypeFromHandle(ATypeHandle);
                 Type type = type1;
-                if (!type.IsSubclassOf(typeof(a)))
+                if (!type.IsSubclassOf(typeof(_TClass)))
                     type = type.GetNestedType("Meta" + type.Name, BindingFlags.Public | BindingFlags.NonPublic);
                 if (type != null)
-					tClass = type.GetField("Instance").GetValue(null) as a;
+					tClass = type.GetField("Instance").GetValue(null) as _TClass;
                 else
                 {
                     type = type1.BaseType;
@@ -74,28 +74,28 @@ namespace Borland.Delphi.System
                     {
 						// This recurses up the base types, and each level is cached on the way, so
 						// later lookups of any ancestor reuse the same instance.
-						a t = TypeToMeta(type.TypeHandle);
+						_TClass t = TypeToMeta(type.TypeHandle);
 						type = t.GetType();
-						if (type.IsSubclassOf(typeof(a)))
+						if (type.IsSubclassOf(typeof(_TClass)))
 						{
 							ConstructorInfo constructorInfo = type.GetConstructor(Type.EmptyTypes);
 							if (constructorInfo != null)
 							{
-								tClass = constructorInfo.Invoke(null) as a;
+								tClass = constructorInfo.Invoke(null) as _TClass;
 								tClass.SetInstanceType(ATypeHandle);
 							}
 						}
 					}
-					// Falls back to a plain TClass when no base type or parameterless metaclass
+					// Falls back to a plain _TClass when no base type or parameterless metaclass
 					// constructor gave one.
 					if (tClass == null)
-						tClass = new a(ATypeHandle);
+						tClass = new _TClass(ATypeHandle);
 				}
 				// Another thread may have stored this type since the lookup above: keep its instance.
 				lock (MetaTypeMap)
 				{
 					if (MetaTypeMap.ContainsKey(ATypeHandle))
-						tClass = MetaTypeMap[ATypeHandle] as a;
+						tClass = MetaTypeMap[ATypeHandle] as _TClass;
 					else
 						MetaTypeMap.Add(ATypeHandle, tClass);
 				}
@@ -104,12 +104,12 @@ namespace Borland.Delphi.System
 		}
 
 		[return: TAliasType(typeof(TClass))]
-		public static a ObjectToMeta(object Obj)
+		public static _TClass ObjectToMeta(object Obj)
         {
             if (Obj == null)
                 return null;
-            else if (Obj is a)
-                return Obj as a;
+            else if (Obj is _TClass)
+                return Obj as _TClass;
             else
 				return TypeToMeta(Type.GetTypeHandle(Obj));
 		}

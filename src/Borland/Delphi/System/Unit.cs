@@ -3,8 +3,8 @@ using System.Runtime.InteropServices;
 
 namespace Borland.Delphi.System {
 	/// <summary>
-	/// Records the type that a member declared as `a` stands for. For example, TMethodMap.ClassType
-	/// returns `a` but is tagged with TClass.
+	/// Records the type that a member declared as `_TClass` stands for. For example, TMethodMap.ClassType
+	/// returns `_TClass` but is tagged with TClass.
 	/// </summary>
 	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Field | AttributeTargets.Parameter | AttributeTargets.ReturnValue)]
 	public class TAliasTypeAttribute : Attribute {
@@ -18,7 +18,7 @@ namespace Borland.Delphi.System {
 		[global::System.ComponentModel.Browsable(false)]
 		public Type AliasType { get { return FAliasType; } }
 		[CLSCompliant(false), ComVisible(false)]
-		public class MetaTAliasTypeAttribute : a {
+		public class MetaTAliasTypeAttribute : _TClass {
 			public static TAliasTypeAttribute.MetaTAliasTypeAttribute Instance;
 			public MetaTAliasTypeAttribute() {
 				FInstanceTypeHandle = typeof(TAliasTypeAttribute).TypeHandle;
@@ -41,21 +41,21 @@ namespace Borland.Delphi.System {
 	}
 	public class TClass : TAliasTypeBase {
 		/// <summary>
-		/// TClass only marks an alias. At run time the type it stands for is `a`.
+		/// TClass only marks an alias. At run time the type it stands for is `_TClass`.
 		/// </summary>
 		public Type GetOriginalType() {
-			return typeof(a);
+			return typeof(_TClass);
 		}
 	}
 	/// <summary>
 	/// The metaclass: one instance stands for one class, and each nested Meta class derives from it.
 	/// </summary>
 	[CLSCompliant(false), ComVisible(false)]
-	public class a {
+	public class _TClass {
 		protected RuntimeTypeHandle FInstanceTypeHandle;
-		public a() {
+		public _TClass() {
 		}
-		public a(RuntimeTypeHandle ATypeHandle) {
+		public _TClass(RuntimeTypeHandle ATypeHandle) {
 			FInstanceTypeHandle = ATypeHandle;
 		}
 		public void SetInstanceType(RuntimeTypeHandle ATypeHandle) {
@@ -67,7 +67,7 @@ namespace Borland.Delphi.System {
 		/// <summary>
 		/// The metaclass of the instance type's base type, or null for object.
 		/// </summary>
-		public a ClassParent() {
+		public _TClass ClassParent() {
 			Type M_Parent = InstanceType().BaseType;
 			if (M_Parent == null)
 				return null;
@@ -81,7 +81,7 @@ namespace Borland.Delphi.System {
 		public void Free() {
 			TObjectHelper.Free(this);
 		}
-		public a ClassType() {
+		public _TClass ClassType() {
 			return TObjectHelper.ClassType(this);
 		}
 		public static string ClassName(MetaTAliasTypeBase Self) {
@@ -90,13 +90,13 @@ namespace Borland.Delphi.System {
 		public static bool ClassNameIs(MetaTAliasTypeBase Self, [In] string Name) {
 			return TObjectHelper.ClassNameIs(Self, Name);
 		}
-		public static a ClassParent(MetaTAliasTypeBase Self) {
+		public static _TClass ClassParent(MetaTAliasTypeBase Self) {
 			return TObjectHelper.ClassParent(Self);
 		}
 		public static Type ClassInfo(MetaTAliasTypeBase Self) {
 			return TObjectHelper.ClassInfo(Self);
 		}
-		public static bool InheritsFrom(MetaTAliasTypeBase Self, a AClass) {
+		public static bool InheritsFrom(MetaTAliasTypeBase Self, _TClass AClass) {
 			return TObjectHelper.InheritsFrom(Self, AClass);
 		}
 		public static global::System.Reflection.MemberInfo MethodAddress(MetaTAliasTypeBase Self, [In] string AName) {
@@ -112,7 +112,7 @@ namespace Borland.Delphi.System {
 			TObjectHelper.Dispatch(this, ref Message);
 		}
 		[CLSCompliant(false), ComVisible(false)]
-		public class MetaTAliasTypeBase : a {
+		public class MetaTAliasTypeBase : _TClass {
 			public static TAliasTypeBase.MetaTAliasTypeBase Instance;
 			public MetaTAliasTypeBase() {
 				FInstanceTypeHandle = typeof(TAliasTypeBase).TypeHandle;
@@ -140,7 +140,7 @@ namespace Borland.Delphi.System {
 				(Self as IDisposable).Dispose();
 			}
 		}
-		public static a ClassType(object Self) {
+		public static _TClass ClassType(object Self) {
 			return Unit.TypeToMeta(ClassInfo(Unit.ObjectToMeta(Self)).TypeHandle);
 		}
 		/// <summary>
@@ -148,10 +148,10 @@ namespace Borland.Delphi.System {
 		/// reported as "TObject" and Guid as "TGUID". The VCLGetClassName hook, if present, gets
 		/// the type and that name and has the last word.
 		/// </summary>
-		public static string ClassName(a Self) {
+		public static string ClassName(_TClass Self) {
 			string M_Result = default;
 			Type M_Type = default;
-			M_Type = (Self as a).InstanceType();
+			M_Type = (Self as _TClass).InstanceType();
 			M_Result = M_Type.Name;
 			if (Unit.TraditionalClassNames) {
 				if (M_Type.Equals(typeof(object)))
@@ -163,21 +163,21 @@ namespace Borland.Delphi.System {
 			}
 			return M_Result;
 		}
-		public static bool ClassNameIs(a Self, [In] string Name) {
+		public static bool ClassNameIs(_TClass Self, [In] string Name) {
 			// The comparison ignores case, so "people" matches "People".
 			return string.Compare(ClassName(Self), Name, true) == 0;
 		}
-		public static a ClassParent(a Self) {
-			return (Self as a).ClassParent();
+		public static _TClass ClassParent(_TClass Self) {
+			return (Self as _TClass).ClassParent();
 		}
-		public static Type ClassInfo(a Self) {
-			return (Self as a).InstanceType();
+		public static Type ClassInfo(_TClass Self) {
+			return (Self as _TClass).InstanceType();
 		}
 		/// <summary>
 		/// Returns false when either argument is null. It returns true for the same class, because
 		/// a type is assignable from itself.
 		/// </summary>
-		public static bool InheritsFrom(a Self, a AClass) {
+		public static bool InheritsFrom(_TClass Self, _TClass AClass) {
 			bool M_Result = default;
 			M_Result = false;
 			if ((Self != null) && (AClass != null)) {
@@ -189,7 +189,7 @@ namespace Borland.Delphi.System {
 			}
 			return M_Result;
 		}
-		public static global::System.Reflection.MemberInfo MethodAddress(a Self, [In] string AName) {
+		public static global::System.Reflection.MemberInfo MethodAddress(_TClass Self, [In] string AName) {
 			global::System.Reflection.MemberInfo M_Result = default;
 			// The proxy hook is tried first. Reflection is used only when there is no hook or the
 			// hook returns false.
@@ -197,13 +197,13 @@ namespace Borland.Delphi.System {
 				// A null or empty name gives null. If the name is overloaded, Type.GetMethod
 				// throws AmbiguousMatchException.
 				if ((AName != null ? AName.Length : 0) > 0)
-					M_Result = (Self as a).InstanceType().GetMethod(AName, global::System.Reflection.BindingFlags.Instance | global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.InvokeMethod);
+					M_Result = (Self as _TClass).InstanceType().GetMethod(AName, global::System.Reflection.BindingFlags.Instance | global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.InvokeMethod);
 				else
 					M_Result = null;
 			}
 			return M_Result;
 		}
-		public static string MethodName(a Self, global::System.Reflection.MemberInfo ACode) {
+		public static string MethodName(_TClass Self, global::System.Reflection.MemberInfo ACode) {
 			string M_Result = default;
 			// Returns "" unless the member is declared on exactly this class. A method inherited
 			// from a base class gives "".
@@ -319,7 +319,7 @@ namespace Borland.Delphi.System {
 		internal object HelperFieldAddress([In] string AName) {
 			return FieldAddress(FInstance, AName);
 		}
-		internal a HelperClassType() {
+		internal _TClass HelperClassType() {
 			return ClassType(FInstance);
 		}
 		internal void HelperFree() {
@@ -332,7 +332,7 @@ namespace Borland.Delphi.System {
 			global::System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Unit).TypeHandle);
 		}
 		[CLSCompliant(false), ComVisible(false)]
-		public class MetaTClassHelperBase : a {
+		public class MetaTClassHelperBase : _TClass {
 			public static TClassHelperBase.MetaTClassHelperBase Instance;
 			public MetaTClassHelperBase() {
 				FInstanceTypeHandle = typeof(TClassHelperBase).TypeHandle;
@@ -403,7 +403,7 @@ namespace Borland.Delphi.System {
 			TObjectHelper.Free(this);
 		}
 		[return: TAliasType(typeof(TClass))]
-		public a ClassType() {
+		public _TClass ClassType() {
 			return TObjectHelper.ClassType(this);
 		}
 		public static string ClassName(MetaTMethodMap Self) {
@@ -413,13 +413,13 @@ namespace Borland.Delphi.System {
 			return TObjectHelper.ClassNameIs(Self, Name);
 		}
 		[return: TAliasType(typeof(TClass))]
-		public static a ClassParent(MetaTMethodMap Self) {
+		public static _TClass ClassParent(MetaTMethodMap Self) {
 			return TObjectHelper.ClassParent(Self);
 		}
 		public static Type ClassInfo(MetaTMethodMap Self) {
 			return TObjectHelper.ClassInfo(Self);
 		}
-		public static bool InheritsFrom(MetaTMethodMap Self, a AClass) {
+		public static bool InheritsFrom(MetaTMethodMap Self, _TClass AClass) {
 			return TObjectHelper.InheritsFrom(Self, AClass);
 		}
 		public static global::System.Reflection.MemberInfo MethodAddress(MetaTMethodMap Self, [In] string AName) {
@@ -435,7 +435,7 @@ namespace Borland.Delphi.System {
 			TObjectHelper.Dispatch(this, ref Message);
 		}
 		[CLSCompliant(false), ComVisible(false)]
-		protected internal class MetaTMethodMap : a {
+		protected internal class MetaTMethodMap : _TClass {
 			public static TMethodMap.MetaTMethodMap Instance;
 			public MetaTMethodMap() {
 				FInstanceTypeHandle = typeof(TMethodMap).TypeHandle;
@@ -465,7 +465,7 @@ namespace Borland.Delphi.System {
 			}
 		}
 		[CLSCompliant(false), ComVisible(false)]
-		public class MetaMessageMethodAttribute : a {
+		public class MetaMessageMethodAttribute : _TClass {
 			public static MessageMethodAttribute.MetaMessageMethodAttribute Instance;
 			public MetaMessageMethodAttribute() {
 				FInstanceTypeHandle = typeof(MessageMethodAttribute).TypeHandle;
@@ -487,7 +487,7 @@ namespace Borland.Delphi.System {
 			TObjectHelper.Free(this);
 		}
 		[return: TAliasType(typeof(TClass))]
-		public a ClassType() {
+		public _TClass ClassType() {
 			return TObjectHelper.ClassType(this);
 		}
 		public static string ClassName(MetaTFinalObject Self) {
@@ -497,13 +497,13 @@ namespace Borland.Delphi.System {
 			return TObjectHelper.ClassNameIs(Self, Name);
 		}
 		[return: TAliasType(typeof(TClass))]
-		public static a ClassParent(MetaTFinalObject Self) {
+		public static _TClass ClassParent(MetaTFinalObject Self) {
 			return TObjectHelper.ClassParent(Self);
 		}
 		public static Type ClassInfo(MetaTFinalObject Self) {
 			return TObjectHelper.ClassInfo(Self);
 		}
-		public static bool InheritsFrom(MetaTFinalObject Self, a AClass) {
+		public static bool InheritsFrom(MetaTFinalObject Self, _TClass AClass) {
 			return TObjectHelper.InheritsFrom(Self, AClass);
 		}
 		public static global::System.Reflection.MemberInfo MethodAddress(MetaTFinalObject Self, [In] string AName) {
@@ -519,7 +519,7 @@ namespace Borland.Delphi.System {
 			TObjectHelper.Dispatch(this, ref Message);
 		}
 		[CLSCompliant(false), ComVisible(false)]
-		protected internal class MetaTFinalObject : a {
+		protected internal class MetaTFinalObject : _TClass {
 			public static TFinalObject.MetaTFinalObject Instance;
 			public MetaTFinalObject() {
 				FInstanceTypeHandle = typeof(TFinalObject).TypeHandle;

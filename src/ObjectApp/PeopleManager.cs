@@ -51,9 +51,9 @@ namespace ObjectApp {
 					M_Result = (People)FPeoples[Index];
 				}
 				catch (Exception X) {
-					Borland.Delphi.System.Unit.u = X is System.Runtime.CompilerServices.RuntimeWrappedException ? ((System.Runtime.CompilerServices.RuntimeWrappedException)X).WrappedException : X;
+					Borland.Delphi.System.Unit.ExceptObject = X is System.Runtime.CompilerServices.RuntimeWrappedException ? ((System.Runtime.CompilerServices.RuntimeWrappedException)X).WrappedException : X;
 					M_Result = null;
-					Borland.Delphi.System.Unit.u = null;
+					Borland.Delphi.System.Unit.ExceptObject = null;
 				}
 				return M_Result;
 			}

@@ -154,9 +154,9 @@ namespace ObjectApp
                     catch (System.Exception E_)
                     {
                         object E = E_ is System.Runtime.CompilerServices.RuntimeWrappedException ? ((System.Runtime.CompilerServices.RuntimeWrappedException)E_).WrappedException : E_;
-                        Borland.Delphi.System.Unit.u = E;
+                        Borland.Delphi.System.Unit.ExceptObject = E;
                         Options = 0;
-                        Borland.Delphi.System.Unit.u = null;
+                        Borland.Delphi.System.Unit.ExceptObject = null;
                     }
                     System.Console.WriteLine("");
                     if (!(Options == 2))

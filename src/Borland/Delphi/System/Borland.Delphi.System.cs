@@ -21,9 +21,9 @@ namespace Borland.Delphi.System
         public static Encoding AnsiEncoding;
 		public static readonly ushort[][] MonthDays;
 		public static int RandSeed;
-		public static object t;
+		public static object FinalObject;
 		[ThreadStatic]
-		public static object u;
+		public static object ExceptObject;
 		public static bool IsConsole;
 		public static TVCLFreeNotify VCLFreeNotify;
 		public static TVCLGetClassName VCLGetClassName;
@@ -61,21 +61,21 @@ namespace Borland.Delphi.System
 			_TClass tClass = MetaTypeMap[ATypeHandle] as _TClass;
             if (tClass == null)
             {
-                Type type1 = Type.GetTypeFromHandle(ATypeHandle);
-                Type type = type1;
+                Type instanceType = Type.GetTypeFromHandle(ATypeHandle);
+                Type type = instanceType;
                 if (!type.IsSubclassOf(typeof(_TClass)))
                     type = type.GetNestedType("Meta" + type.Name, BindingFlags.Public | BindingFlags.NonPublic);
                 if (type != null)
 					tClass = type.GetField("Instance").GetValue(null) as _TClass;
                 else
                 {
-                    type = type1.BaseType;
+                    type = instanceType.BaseType;
                     if (type != null)
                     {
 						// This recurses up the base types, and each level is cached on the way, so
 						// later lookups of any ancestor reuse the same instance.
-						_TClass t = TypeToMeta(type.TypeHandle);
-						type = t.GetType();
+						_TClass parentClass = TypeToMeta(type.TypeHandle);
+						type = parentClass.GetType();
 						if (type.IsSubclassOf(typeof(_TClass)))
 						{
 							ConstructorInfo constructorInfo = type.GetConstructor(Type.EmptyTypes);
@@ -168,7 +168,7 @@ namespace Borland.Delphi.System
 		/// </summary>
 		public static void InitializeUnit()
         {
-            t = new TFinalObject();
+            FinalObject = new TFinalObject();
             AnsiEncoding = global::System.Text.Encoding.Default;
             LMainThread = global::System.Threading.Thread.CurrentThread;
         }

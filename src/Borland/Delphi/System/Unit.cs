@@ -277,7 +277,7 @@ namespace Borland.Delphi.System {
 						M_MI.Invoke(Self, M_Parms);
 					}
 					catch (Exception E) {
-						Unit.u = E;
+						Unit.ExceptObject = E;
 						M_An = E;
 						// Nested TargetInvocationException wrappers are peeled off so the caller
 						// sees the handler's own exception.
@@ -301,7 +301,7 @@ namespace Borland.Delphi.System {
 					M_DefMI.Invoke(Self, M_Parms);
 				}
 				catch (Exception E) {
-					Unit.u = E;
+					Unit.ExceptObject = E;
 					M_An = E;
 					while ((M_An is global::System.Reflection.TargetInvocationException) && (((global::System.Reflection.TargetInvocationException)M_An).InnerException != null))
 						M_An = ((global::System.Reflection.TargetInvocationException)M_An).InnerException;

@@ -37,7 +37,7 @@ namespace ObjectApp {
 		public ArrayList AllPeoples() {
 			// This is a shallow copy: changing the list does not change the register, but the
 			// People objects in it are shared.
-			ArrayList M_Result = new ArrayList(FPeoples as ICollection);
+			ArrayList M_Result = new ArrayList(FPeoples);
 			return M_Result;
 		}
 
@@ -86,7 +86,7 @@ namespace ObjectApp {
 		public IPeople getIPeople(int Index) {
 			IPeople M_Result = null;
 			// Through the Peoples indexer, so an index out of range gives null.
-			M_Result = this[Index] as IPeople;
+			M_Result = this[Index];
 			return M_Result;
 		}
 		static PeopleManager() {

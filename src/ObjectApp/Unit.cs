@@ -128,7 +128,7 @@ namespace ObjectApp
             // Both systems are obtained from the engine rather than constructed here.
             GenKeys = ((untGenerateKeys.GenerateKeys)(((FernandoVM.XPrevail.Engines.MultiSystemsPrevalenceEngine)(Engine)).PrevalentSystems(typeof(untGenerateKeys.GenerateKeys))));
             PManager = ((PeopleManager)(((FernandoVM.XPrevail.Engines.MultiSystemsPrevalenceEngine)(Engine)).PrevalentSystems(typeof(PeopleManager))));
-            ((FernandoVM.XPrevail.Engines.MultiSystemsPrevalenceEngine)(Engine)).RegisterAspect(new FernandoVM.XPrevail.Aspects.Impl.TraceAspect(((System.IO.TextWriter)(null)), true) as FernandoVM.XPrevail.Aspects.IAspect);
+            ((FernandoVM.XPrevail.Engines.MultiSystemsPrevalenceEngine)(Engine)).RegisterAspect(new FernandoVM.XPrevail.Aspects.Impl.TraceAspect(null, true));
             int Options = 0;
             System.Console.WriteLine("Welcome to ObjectApp, XPrevail sample - By Sam Sample");
             System.Console.WriteLine("XPrevail is trademark of Sam Sample");

@@ -151,7 +151,7 @@ namespace Borland.Delphi.System {
 		public static string ClassName(_TClass Self) {
 			string M_Result = default;
 			Type M_Type = default;
-			M_Type = (Self as _TClass).InstanceType();
+			M_Type = Self.InstanceType();
 			M_Result = M_Type.Name;
 			if (Unit.TraditionalClassNames) {
 				if (M_Type.Equals(typeof(object)))
@@ -168,10 +168,10 @@ namespace Borland.Delphi.System {
 			return string.Compare(ClassName(Self), Name, true) == 0;
 		}
 		public static _TClass ClassParent(_TClass Self) {
-			return (Self as _TClass).ClassParent();
+			return Self.ClassParent();
 		}
 		public static Type ClassInfo(_TClass Self) {
-			return (Self as _TClass).InstanceType();
+			return Self.InstanceType();
 		}
 		/// <summary>
 		/// Returns false when either argument is null. It returns true for the same class, because
@@ -197,7 +197,7 @@ namespace Borland.Delphi.System {
 				// A null or empty name gives null. If the name is overloaded, Type.GetMethod
 				// throws AmbiguousMatchException.
 				if ((AName != null ? AName.Length : 0) > 0)
-					M_Result = (Self as _TClass).InstanceType().GetMethod(AName, global::System.Reflection.BindingFlags.Instance | global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.InvokeMethod);
+					M_Result = Self.InstanceType().GetMethod(AName, global::System.Reflection.BindingFlags.Instance | global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.InvokeMethod);
 				else
 					M_Result = null;
 			}

@@ -20,25 +20,17 @@ namespace ObjectApp
         }
 
         /// <summary>
-        /// Prints each entry with its zero-based position. On an empty list _r1 is -1, so the guard
-        /// skips the do-while entirely.
+        /// Prints each entry with its zero-based position.
         /// </summary>
         public static void ShowPeoples()
         {
             System.Console.WriteLine("");
             People People;
             System.Collections.ArrayList List = PManager.AllPeoples();
-            int i = 0;
-            int _r1 = List.Count - 1;
-            int _it = i;
-            if (_it <= _r1)
+            for (int i = 0; i <= List.Count - 1; i++)
             {
-                do
-                {
-                    People = (People)List[_it];
-                    System.Console.WriteLine("[{0}] {1}", _it, People.ToString());
-                    _it = _it + 1;
-                } while (_it != _r1 + 1);
+                People = (People)List[i];
+                System.Console.WriteLine("[{0}] {1}", i, People.ToString());
             }
             System.Console.WriteLine("");
         }
